@@ -1,4 +1,3 @@
-using QS_DataAccess;
 using System;
 
 namespace ZalriNex
