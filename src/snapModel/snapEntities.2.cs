@@ -156,7 +156,7 @@ namespace ZalriNex.snapModel
         {
             // This makes every context open the same per-user compact database file, whatever the
             // caller supplied.
-            this.Connection.ConnectionString = CConstants.ConnectionString;
+            ((EntityConnection)this.Connection).StoreConnection.ConnectionString = new EntityConnectionStringBuilder(CConstants.ConnectionString).ProviderConnectionString;
         }
         #endregion
     }
