@@ -76,7 +76,7 @@ namespace ZalriNex
         public bool ShowDecisionPath
         {
             get { return fShowDesisionPath; }
-            set { fShowDesisionPath = false; }
+            set { fShowDesisionPath = value; }
         }
 
         public string Error

@@ -430,8 +430,7 @@ namespace ZalriNex
                   // leftover mixes.
                   if (fFlag_NursingOnly)
 									{
-                    // The path says Multidiscplinary although this branch is the nursing only one.
-                    appendDecisionPath(", Multidiscplinary");
+                    appendDecisionPath(", Nursing Only");
                     if (!validateDataItem(fPCPSS, "PCPSS"))
                       return -1;
 
@@ -509,7 +508,7 @@ namespace ZalriNex
 								{ // 1 SNAPs - one of N or Med or PT or PST
                   if (fFlag_NursingOnly)
 									{
-                    appendDecisionPath(", Multidiscplinary");
+                    appendDecisionPath(", Nursing Only");
                     if (fRUG_ADL <= 14)
 										{
                       appendDecisionPath(", RUG-ADL<=14");
@@ -1059,11 +1058,10 @@ namespace ZalriNex
         }
         else if (fImpairmentCodeGroup == EImpairmentCodeGroup.Burns ||
                  fImpairmentCodeGroup == EImpairmentCodeGroup.Cardiac ||
+                 fImpairmentCodeGroup == EImpairmentCodeGroup.PainSyndromes ||
                  fImpairmentCodeGroup == EImpairmentCodeGroup.SpinalCordDysfunction ||
                  fImpairmentCodeGroup == EImpairmentCodeGroup.Neurological)
         {
-          // The path text lists Pain, but PainSyndromes is not in this test, so pain same day
-          // episodes fall to group 53.
           appendDecisionPath(", IC:Burns,Cardiac,Pain,Spine,Neurological");
           group = 52;
 				}
@@ -1137,18 +1135,15 @@ namespace ZalriNex
 						{ // Same for outpatient or community 11.1-2 - Stroke, 16.2 - Developmental Disabilities & 1 or more of Med or PT or PST atts   - if one of N or Med or PT or PST then ...
               appendDecisionPath(", IC:Stroke,DevelopmentalDisabiliies");
 
-							// When the multidisciplinary flag is false this branch gives group 60
-							// but records "Multidisciplinary" in the path; the path text and the
-							// flag test are the reverse of each other here and in the next branch.
 							if (!fFlag_MultiDiscplinary)
 							{
-                appendDecisionPath(", Multidisciplinary");
+                appendDecisionPath(", NOT Multidisciplinary");
                 group = 60;
 							}
 							else
 							{ // Not 1 SNAPs - one of N or Med or PT or PST , therefore 2 or more of N & Med & PT & PST
 
-                appendDecisionPath(", NOT Multidisciplinary");
+                appendDecisionPath(", Multidisciplinary");
                 if (!validateDataItem(fFIM_Motor, "FIM Motor"))
                   return -1;
 
@@ -1166,16 +1161,14 @@ namespace ZalriNex
 						}
 						else
 						{ // One of the 132 remainder imparments - Same for outpatient or community - 1 or more of N or Med or PT or PST atts   - if 1 SNAPs - one of N or Med or PT or PST then ...
-							// Same inverted wording as the stroke branch: a sole provider episode
-							// gets group 63 and the path records "Multidisciplinary".
 							if (!fFlag_MultiDiscplinary)
 							{
-                appendDecisionPath(", Multidisciplinary");
+                appendDecisionPath(", NOT Multidisciplinary");
                 group = 63;
               }
               else
 							{ // Multi Disc - not one of N or Med or PT or PST, 2 or more
-                appendDecisionPath(", NOT Multidisciplinary");
+                appendDecisionPath(", Multidisciplinary");
                 if (!validateDataItem(fFIM_Motor, "FIM Motor"))
                   return -1;
 
@@ -1775,11 +1768,10 @@ namespace ZalriNex
               else
               {
                 appendDecisionPath(", RUG-ADL:4-11");
-                // Only community and outpatient are mapped here; same day with these values
-                // returns -1.
-                if (fEpisodeType == EEpisodeType.Community)
+                if (fEpisodeType == EEpisodeType.SameDay ||
+                    fEpisodeType == EEpisodeType.Community)
                 {
-                  appendDecisionPath(", Community");
+                  appendDecisionPath(", (SameDay or Community)");
                   group = 63;
                 }
                 else if (fEpisodeType == EEpisodeType.Outpatient)

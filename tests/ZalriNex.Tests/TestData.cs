@@ -35,6 +35,26 @@ namespace ZalriNex.Tests
             CConstants.ConnectionString = lBuilder.ToString();
         }
 
+        /// <summary>
+        /// Writes "Column=value;..." into a new classifier by column name, as a caller without files
+        /// would, and classifies it with the decision path logged.
+        /// </summary>
+        public static T Classify<T>(EFileFormat pFormat, string pItems) where T : CSnap, new()
+        {
+            UseDatabase();
+            T lSnap = new T();
+            lSnap.FileFormat = pFormat;
+            lSnap.LogDecisionPath = true;
+            lSnap.Initialise();
+            foreach (string lItem in pItems.Split(';'))
+            {
+                string[] lPair = lItem.Split('=');
+                lSnap.WritePropertyWithValidation(lPair[0], lPair[1]);
+            }
+            lSnap.Classify();
+            return lSnap;
+        }
+
         /// <summary>Runs the lines through a CSnapReader; returns the output lines, and the error file's text.</summary>
         public static string[] Run(EFileFormat pFormat, string[] pLines, out string pErrors, bool pHasHeader = false, bool pShowDecisionPath = false)
         {
