@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Data.Entity.Core.EntityClient;
 using Microsoft.Data.Sqlite;
 using Xunit;
@@ -39,9 +40,9 @@ namespace ZalriNex.Tests
         /// Writes "Column=value;..." into a new classifier by column name, as a caller without files
         /// would, and classifies it with the decision path logged.
         /// </summary>
-        public static T Classify<T>(EFileFormat pFormat, string pItems) where T : CSnap, new()
+        public static T Classify<T>(EFileFormat pFormat, string pItems, string pDatabase = null) where T : CSnap, new()
         {
-            UseDatabase();
+            UseDatabase(pDatabase);
             T lSnap = new T();
             lSnap.FileFormat = pFormat;
             lSnap.LogDecisionPath = true;
@@ -53,6 +54,24 @@ namespace ZalriNex.Tests
             }
             lSnap.Classify();
             return lSnap;
+        }
+
+        /// <summary>A record of the given layout from "Column=value;...", other columns empty.</summary>
+        public static string Line(string[] pColumns, string pItems)
+        {
+            string[] lValues = new string[pColumns.Length];
+            foreach (string lItem in pItems.Split(';', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] lPair = lItem.Split('=');
+                lValues[Array.IndexOf(pColumns, lPair[0])] = lPair[1];
+            }
+            return string.Join(",", lValues);
+        }
+
+        /// <summary>"FIM_01=v1;FIM_02=v2;..." (or HoNOS_nn) for the given values.</summary>
+        public static string Items(string pPrefix, params int[] pValues)
+        {
+            return string.Join(";", pValues.Select((v, i) => pPrefix + (i + 1).ToString("00") + "=" + v));
         }
 
         /// <summary>Runs the lines through a CSnapReader; returns the output lines, and the error file's text.</summary>
