@@ -29,8 +29,6 @@ namespace System.Data.SqlServerCe
             get { return base.ConnectionString; }
             set { base.ConnectionString = value == null ? null : value.Replace('\\', '/'); }
         }
-
-        protected override DbProviderFactory DbProviderFactory { get { return SqlCeProviderFactory.Instance; } }
     }
 
     public class SqlCeProviderServices : DbProviderServices
