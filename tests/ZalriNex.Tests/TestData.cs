@@ -47,9 +47,8 @@ namespace ZalriNex.Tests
             lSnap.FileFormat = pFormat;
             lSnap.LogDecisionPath = true;
             lSnap.Initialise();
-            foreach (string lItem in pItems.Split(';'))
+            foreach (string[] lPair in Pairs(pItems))
             {
-                string[] lPair = lItem.Split('=');
                 lSnap.WritePropertyWithValidation(lPair[0], lPair[1]);
             }
             lSnap.Classify();
@@ -60,12 +59,16 @@ namespace ZalriNex.Tests
         public static string Line(string[] pColumns, string pItems)
         {
             string[] lValues = new string[pColumns.Length];
-            foreach (string lItem in pItems.Split(';', StringSplitOptions.RemoveEmptyEntries))
+            foreach (string[] lPair in Pairs(pItems))
             {
-                string[] lPair = lItem.Split('=');
                 lValues[Array.IndexOf(pColumns, lPair[0])] = lPair[1];
             }
             return string.Join(",", lValues);
+        }
+
+        private static string[][] Pairs(string pItems)
+        {
+            return pItems.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(i => i.Split('=')).ToArray();
         }
 
         /// <summary>"FIM_01=v1;FIM_02=v2;..." (or HoNOS_nn) for the given values.</summary>
