@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace ZalriNex
@@ -548,7 +549,7 @@ namespace ZalriNex
             string vPropertyName = pDataItem.fPropertyName;
 
             double vOut;
-            vIsNumeric = double.TryParse(pPropertyValue, out vOut);
+            vIsNumeric = double.TryParse(pPropertyValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out vOut);
             
             if (vIsNumeric)
             {

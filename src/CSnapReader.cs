@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Globalization;
 
 namespace ZalriNex
 {
@@ -289,13 +290,12 @@ namespace ZalriNex
                         writeToErrorStream(lLineNumber + ",Failed due to errors" + Environment.NewLine);
                 }
 
-                // Every record is written to the output, including those that failed to classify.
-                writeSnapToOutputStream();
+                // Every record is written to the output, including those that failed to classify;
+                // a failed write stops processing, and Error holds the reason.
+                success = writeSnapToOutputStream();
                 lLineNumber++;
             }
 
-            // success is never set false in the loop, so write failures do not stop processing;
-            // only Error records them.
             return success;
         }
 
@@ -311,13 +311,13 @@ namespace ZalriNex
             {
                 lDataItemObject = fSnap.ReadDataItem(lColumn);
 
-                // Negative numbers and dates not marked valid are written as empty fields; any
-                // other type keeps the text of the previous column.
+                // Negative numbers, dates not marked valid and any other type are written as empty
+                // fields.
                 switch (lDataItemObject == null ? null : lDataItemObject.GetType().FullName)
                 {
                     case "System.Double":
                         if ((double)lDataItemObject >= 0)
-                            s = lDataItemObject.ToString();
+                            s = ((double)lDataItemObject).ToString(CultureInfo.InvariantCulture);
                         else
                             s = "";
                         break;
@@ -339,13 +339,14 @@ namespace ZalriNex
                         {
                             DateTime lDateTime = (DateTime)lDataItemObject;
                             // Dates are written day first, e.g. 5 March 2020 as "05/03/2020".
-                            s = lDateTime.ToString("dd/MM/yyyy");
+                            s = lDateTime.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                         }
                         else
                             s = "";
                         break;
 
                     default:
+                        s = "";
                         break;
                 }
 

@@ -1057,8 +1057,9 @@ namespace ZalriNex
             int myNumberOfCodes = fDiagnosisArray.Length / thisMaxDiagnosisCodesPerItem;
             int myRemainder = fDiagnosisArray.Length % thisMaxDiagnosisCodesPerItem;
             if (myRemainder > 0) myNumberOfCodes++;
+            fFlag_DeleriumOrDementia = 0;
             // An empty array returns here, before Substring(0, 1) below, which needs at least one
-            // character. In that case the flag keeps its earlier value rather than being set to 0.
+            // character.
             if (myNumberOfCodes < 1) return;
 
             int i = 0;
@@ -1066,7 +1067,6 @@ namespace ZalriNex
             int myArrayLen = thisMaxDiagnosisCodesPerItem - 1;
             int myCodeLen = 0;
             bool myKeepGoing = true;
-            fFlag_DeleriumOrDementia = 0;
             //Does the string start with the number of diagnosis? - Then need to shift the whole string start right 1 char
             string myTestString = fDiagnosisArray.Substring(0, 1);
             // A leading digit is taken as a count prefix. Every slot is then read one character

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -24,6 +25,19 @@ namespace ZalriNex.Tests
             Assert.EndsWith(",3-302", lOutput[3]);
             Assert.EndsWith(",3-501", lOutput[4]);
             Assert.Equal("", lErrors);
+
+            // The culture changes neither how numbers are read nor how numbers and dates are written.
+            CultureInfo lCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("REH1,2,1,0,,,,1.11,12/07/1945,01/04/2020,25/04/2020,2,,,65,30,,,,,,1,1,1,0,3-204",
+                    TestData.Run(EFileFormat.SnapNative_V3, new[] { kRehabilitation }, out _)[0]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = lCulture;
+            }
         }
 
         [Fact]

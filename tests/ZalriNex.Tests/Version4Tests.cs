@@ -68,9 +68,10 @@ namespace ZalriNex.Tests
                 TestData.Line(lColumns, lPhase + "PalliativeCareLinkingKey=K2;DatePhaseStart=2020-03-03;DatePhaseEnd=2020-03-05;RUG_ADL=14"),
                 TestData.Line(lColumns, lPhase + "PalliativeCareLinkingKey=K2;DatePhaseStart=2020-03-06;DatePhaseEnd=2020-03-10;RUG_ADL=5"),
                 TestData.Line(lColumns, lGem + "I10     F03"),
-                TestData.Line(lColumns, lGem + "I10     J18") }, out string lErrors);
+                TestData.Line(lColumns, lGem + "I10     J18"),
+                TestData.Line(lColumns, lGem) }, out string lErrors);
 
-            Assert.Equal(new[] { "4BU2", "4BU3", "499B", "499B", "4CH1", "4CH2" }, Classes(lOutput));
+            Assert.Equal(new[] { "4BU2", "4BU3", "499B", "499B", "4CH1", "4CH2", "4CH2" }, Classes(lOutput));
             Assert.Contains("3,Logic,This is the first phase enoucntered in the file with a Palliative Care Linking Key of 'K2' and Phase Start Date did not match", lErrors);
             Assert.Contains("4,Logic,Cannot determine 'Flag_FirstPhaseInEpisode' for this Phase", lErrors);
         }
