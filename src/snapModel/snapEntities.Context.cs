@@ -146,7 +146,7 @@ namespace ZalriNex.snapModel
         }
         #endregion
 
-        #region Sources
+        #region Connection
         
         /// <summary>
         /// Runs from every constructor, so the connection string passed in is always replaced by
