@@ -46,12 +46,12 @@ namespace ZalriNex
         public int FIM_Cognition    { get { return fFIM_Cognition; } set { fFIM_Cognition = value; } }
         protected int    fFIM_Total = -5;
 
-        protected CIndexedItems fFIM_Items = new CIndexedItems(18);
+        protected CIndexedItems fFIM_Items = new CIndexedItems(CConstants.kNumFimItems);
         public CIndexedItems FIM_Items  { get { return fFIM_Items; } set { fFIM_Items = value; } }
         #endregion
 
         #region HoNOS
-        protected CIndexedItems fHoNOS_Items = new CIndexedItems(12);
+        protected CIndexedItems fHoNOS_Items = new CIndexedItems(CConstants.kNumHoNOSItems);
         public CIndexedItems HoNOS_Items  { get { return fHoNOS_Items; } set { fHoNOS_Items = value; } }
         
         protected int    fHoNOS_OveractiveBehaviour = -5;
@@ -175,7 +175,7 @@ namespace ZalriNex
         #region Constructors
         public CSnap()
         {
-            fCSVM_ImpairmentCode = new CCodeSetValueList(4);
+            fCSVM_ImpairmentCode = new CCodeSetValueList(CConstants.kCSImpairmentCode);
             fDataItemManager = new CDataItemList();
         }
         #endregion
@@ -332,7 +332,7 @@ namespace ZalriNex
                     if (fDateOfBirth.AddYears(fAge) > pDateStart) fAge--; //age adjust if not had birthday yet this year
 
                     // Ages above 120 are treated as invalid, not capped.
-                    if (fAge > 120) fAge = -1;
+                    if (fAge > CConstants.kAgeMaximum) fAge = -1;
                 }
             }
             else if (pDateStart_Valid == EDataItemValid.Undefined && fDateOfBirth_Valid == EDataItemValid.Undefined)

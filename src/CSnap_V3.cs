@@ -80,10 +80,10 @@ namespace ZalriNex
             prepareDataItems();
             // The DSS code set lists are created only for the DSS format; DeriveDSSCodeSets_V3
             // uses them and runs only for that format.
-            fCSVM_CaseType_DSS = new CCodeSetValueList(10);
-						fCSVM_AssessmentOnly_DSS = new CCodeSetValueList(11);
-						fCSVM_PhaseType_DRS = new CCodeSetValueList(12);
-						fCSVM_MaintenanceType_DSS = new CCodeSetValueList(13);
+            fCSVM_CaseType_DSS = new CCodeSetValueList(CConstants.kCSCaseType_DSS);
+						fCSVM_AssessmentOnly_DSS = new CCodeSetValueList(CConstants.kCSAssessmentOnly_DSS);
+						fCSVM_PhaseType_DRS = new CCodeSetValueList(CConstants.kCSPhaseType_DRS);
+						fCSVM_MaintenanceType_DSS = new CCodeSetValueList(CConstants.kCSMaintenanceType_DSS);
             break;
           }
         case EFileFormat.AROCExtract:
@@ -151,7 +151,7 @@ namespace ZalriNex
 			if (!isValid)
 			{
         // Error !
-        snapValue = 906; // Missing Required Data Item
+        snapValue = CConstants.kECUngroupable_AllOtherSubacute; // Missing Required Data Item
 				// 906 is the shared "missing required data item" code, also used for ambulatory
 				// failures in each case type.
 				fClassifySuccess = false;
@@ -217,11 +217,11 @@ namespace ZalriNex
         fClassifySuccess = false;
         if (fEpisodeType == EEpisodeType.Overnight)
         {
-          snapValue = 901;
+          snapValue = CConstants.kECUngroupable_PalliativeCareOvernight;
         }
         else
         {
-          snapValue = 906;
+          snapValue = CConstants.kECUngroupable_AllOtherSubacute;
         }
       }
       else
@@ -635,11 +635,11 @@ namespace ZalriNex
 
         if (fEpisodeType == EEpisodeType.Overnight)
         {
-          snapValue = 902;
+          snapValue = CConstants.kECUngroupable_RehabilitationOvernight;
         }
         else
         {
-          snapValue = 906;
+          snapValue = CConstants.kECUngroupable_AllOtherSubacute;
         }
       }
       else
@@ -1204,11 +1204,11 @@ namespace ZalriNex
 
         if (fEpisodeType == EEpisodeType.Overnight)
         {
-          snapValue = 904;
+          snapValue = CConstants.kECUngroupable_PsychogeriatricOvernight;
         }
         else
         {
-          snapValue = 906;
+          snapValue = CConstants.kECUngroupable_AllOtherSubacute;
         }
       }
       else
@@ -1380,11 +1380,11 @@ namespace ZalriNex
 
         if (fEpisodeType == EEpisodeType.Overnight)
         {
-          snapValue = 903;
+          snapValue = CConstants.kECUngroupable_GEMOvernight;
         }
         else
         {
-          snapValue = 906;
+          snapValue = CConstants.kECUngroupable_AllOtherSubacute;
         }
       }
       else
@@ -1557,11 +1557,11 @@ namespace ZalriNex
         fClassifySuccess = false;
         if (fEpisodeType == EEpisodeType.Overnight)
         {
-          snapValue = 905;
+          snapValue = CConstants.kECUngroupable_MaintenanceOvernight;
         }
         else
         {
-          snapValue = 906;
+          snapValue = CConstants.kECUngroupable_AllOtherSubacute;
         }
       }
       else
@@ -1925,7 +1925,7 @@ namespace ZalriNex
       }
 
       fFIM_Cognition = 0;
-      for (int i = 13; i < 18; i++)
+      for (int i = 13; i < CConstants.kNumFimItems; i++)
       {
         if (fFIM_Items[i] < 0)
         {

@@ -130,10 +130,10 @@ namespace ZalriNex
                     prepareDataItems();
                     // The DSS format maps external codes to native values through these lists.
                     // They and the diagnosis code buffer exist only for this format.
-                    fCSVM_CaseType_DSS_V4 = new CCodeSetValueList(17);
-                    fCSVM_AssessmentOnly_DSS = new CCodeSetValueList(11);
-                    fCSVM_PhaseType_DRS = new CCodeSetValueList(12);
-                    fDiagnosisCodes = new string[100];
+                    fCSVM_CaseType_DSS_V4 = new CCodeSetValueList(CConstants.kCSCaseType_DSS_V4);
+                    fCSVM_AssessmentOnly_DSS = new CCodeSetValueList(CConstants.kCSAssessmentOnly_DSS);
+                    fCSVM_PhaseType_DRS = new CCodeSetValueList(CConstants.kCSPhaseType_DRS);
+                    fDiagnosisCodes = new string[CConstants.kNumDiagnosisCodes];
                     break;
                 // The extract formats set no columns and derive nothing in this class.
                 case EFileFormat.AROCExtract:
@@ -1003,7 +1003,7 @@ namespace ZalriNex
             fFIM_Cognition = 0;
             // Items 13 to 17 are the 5 cognition items. Any negative item makes the cognition
             // score -1.
-            for (int i = 13; i < 18; i++) {
+            for (int i = 13; i < CConstants.kNumFimItems; i++) {
                 if (fFIM_Items[i] < 0) {
                     fFIM_Cognition = -1;
                     break;
@@ -1144,13 +1144,13 @@ namespace ZalriNex
             // up to 19, and Adult is allowed from 16. Ages 16 to 19 are therefore accepted under
             // either type, and only a clash sets the type to Invalid.
             if (fAgeType_V4 == EAgeType.Paediatric) {
-                if (myAgeIsValid && fAge > 19) {
+                if (myAgeIsValid && fAge > CConstants.kAgeMax_AgeTypePaediatric) {
                     raiseError_Logic("Age Type is 'Paediatric' but age is > 19");
                     fAgeType_V4 = EAgeType.Invalid;
                 }
             }
             else if (fAgeType_V4 == EAgeType.Adult) {
-                if (myAgeIsValid && fAge < 16) {
+                if (myAgeIsValid && fAge < CConstants.kAgeMin_AgeTypeAdult) {
                     raiseError_Logic("Age Type is 'Adult' but age is < 16");
                     fAgeType_V4 = EAgeType.Invalid;
                 }
