@@ -147,7 +147,7 @@ namespace ZalriNex
             }
             catch
             {
-                fError = "Unable to open the input file for reading: " + '\u0027' + fInputFilename + '\u0027';
+                fError = "Unable to open the input file for reading: '" + fInputFilename + "'";
                 success = false;
             }
 
@@ -165,7 +165,7 @@ namespace ZalriNex
             }
             catch
             {
-                fError = "Unable to open the output file for writing: " + '\u0027' + fOutputFilename + '\u0027';
+                fError = "Unable to open the output file for writing: '" + fOutputFilename + "'";
             }
 
             return success;
@@ -182,7 +182,7 @@ namespace ZalriNex
             }
             catch
             {
-                fError = "Unable to open the error log file for writing: " + '\u0027' + fErrorFilename + '\u0027';
+                fError = "Unable to open the error log file for writing: '" + fErrorFilename + "'";
             }
 
             return success;
