@@ -39,7 +39,7 @@ namespace ZalriNex
             foreach (CodeSetValue lCodeSetValue_CodeSetValue in lCodeSetValues)
             {
                 lCodeSetValue_CCodeSetValue = new CCodeSetValue();
-                lCodeSetValue_CCodeSetValue.Code = (double)lCodeSetValue_CodeSetValue.CodeSet_Value;
+                lCodeSetValue_CCodeSetValue.Code = lCodeSetValue_CodeSetValue.CodeSet_Value;
                 lCodeSetValue_CCodeSetValue.Description = lCodeSetValue_CodeSetValue.Description;
                 // The cast throws if the stored SNAP value is null.
                 lCodeSetValue_CCodeSetValue.SNAPValue = (int)lCodeSetValue_CodeSetValue.SNAPValue;
@@ -62,9 +62,7 @@ namespace ZalriNex
 
             if (ldata.Count > 0)
             {
-                CCodeSetValue lSNAPValue = ldata.First();
-
-                return lSNAPValue.SNAPValue;
+                return ldata.First().SNAPValue;
             }
 
             return -1;
@@ -82,9 +80,7 @@ namespace ZalriNex
 
             if (ldata.Count > 0)
             {
-                CCodeSetValue lSNAPValue = ldata.First();
-
-                return lSNAPValue.SNAPValue;
+                return ldata.First().SNAPValue;
             }
 
             return -1;

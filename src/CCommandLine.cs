@@ -105,7 +105,7 @@ namespace ZalriNex
             sr.InputFilename = input_filename;
             sr.OutputFilename = output_filename;
             sr.ErrorFilename = error_filename;
-            sr.HasHeaderLine = (hasheader == 1) ? true : false;
+            sr.HasHeaderLine = hasheader == 1;
 
             // ok is reused here to hold the processing result. On failure the reader's Error text
             // is shown.

@@ -34,12 +34,11 @@ namespace ZalriNex
                     lCDataItem = new CDataItem ();
                     lCDataItem.fDataItemID = lDataItem.DataItemID;
                     lCDataItem.fDescription = lDataItem.Description;
-                    // These casts throw if the stored value is null.
-                    lCDataItem.fMinValue = (int) lDataItem.MinValue;
-                    lCDataItem.fMaxValue = (int) lDataItem.MaxValue;
+                    lCDataItem.fMinValue = lDataItem.MinValue;
+                    lCDataItem.fMaxValue = lDataItem.MaxValue;
                     lCDataItem.fDataItemTypeID = (EDataItemType) lDataItem.DataItemTypeID;
-                    lCDataItem.fFlag_Indexed = (int) lDataItem.Flag_Indexed;
-                    lCDataItem.fIndexValue = (int) lDataItem.IndexValue;
+                    lCDataItem.fFlag_Indexed = lDataItem.Flag_Indexed;
+                    lCDataItem.fIndexValue = lDataItem.IndexValue;
                     lCDataItem.fPropertyName = lDataItem.PropertyName;
                     lCDataItem.fPropertyTypeID = (EPropertyType) lDataItem.PropertyTypeID;
 

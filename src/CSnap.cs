@@ -141,10 +141,9 @@ namespace ZalriNex
         }
         protected void prepareDataItems()
         {
-            int vLength = fColumns.Length;
             int i = 0;
 
-            fDataItems = new CDataItem[vLength];
+            fDataItems = new CDataItem[fColumns.Length];
 
             foreach (string lColumn in fColumns)
             {

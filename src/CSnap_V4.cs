@@ -993,7 +993,7 @@ namespace ZalriNex
                 }
                 else {  //Ok to add it in
                     fFIM_Motor += fFIM_Items[i];
-                    if (myUseWeighting) myWeightedSum += (double)fFIM_Items[i] * (double)fFIM_Weights[(int)fImpairmentCodeGroup, i];
+                    if (myUseWeighting) myWeightedSum += fFIM_Items[i] * fFIM_Weights[(int)fImpairmentCodeGroup, i];
                 }
             }
             // Rounding is away from zero, so a weighted sum of 45.5 gives 46, not the banker's 46
