@@ -35,14 +35,14 @@ namespace ZalriNex
             int loc_SNAPValue = -1;
             double[] loc_Weight = null;
 
-            /* Important操作开始前，确保clear集合 */
+            /* Clear the weights before loading them */
             fFIM_Weights.Clear();
 
-            var visitFIMWeight = from f in fSnapEntities.FIMWeights orderby f.SNAPValue, f.IndexValue select f;
+            var loc_FIMWeights = from f in fSnapEntities.FIMWeights orderby f.SNAPValue, f.IndexValue select f;
 
-            foreach (FIMWeight fimWeight in visitFIMWeight.ToList())
+            foreach (FIMWeight fimWeight in loc_FIMWeights.ToList())
             {
-                /* 判断SNAPValue */
+                /* A new SNAPValue starts a new weight array */
                 if (loc_SNAPValue != fimWeight.SNAPValue)
                 {
                     // Grouping relies on the query's ordering, so each SNAPValue gets one 13-slot
@@ -56,7 +56,7 @@ namespace ZalriNex
                     fFIM_Weights.Add(loc_SNAPValue, loc_Weight);
                 }
 
-                /* 保存权重值 */
+                /* Store the weight */
                 loc_Weight[fimWeight.IndexValue] = fimWeight.Weight;
             }
         }
