@@ -64,8 +64,8 @@ namespace ZalriNex
         public int HoNOS_Total                      { get { return fHoNOS_Total; }               set { fHoNOS_Total = value; } }
         #endregion
 
-        protected EFocusOfCare   fFocusofCare = EFocusOfCare.Undefined;
-        public int FocusOfCare       { get { return (int)fFocusofCare; }    set { fFocusofCare = (EFocusOfCare)value; } }
+        protected EFocusOfCare   fFocusOfCare = EFocusOfCare.Undefined;
+        public int FocusOfCare       { get { return (int)fFocusOfCare; }    set { fFocusOfCare = (EFocusOfCare)value; } }
 
         protected string fRecordIdentifier = "";
         public string RecordIdentifier { get { return fRecordIdentifier; } set { fRecordIdentifier = value; } }
@@ -212,7 +212,7 @@ namespace ZalriNex
             fHoNOS_ADL = -5;
             fHoNOS_Total = -5;
 
-            fFocusofCare = EFocusOfCare.Undefined;
+            fFocusOfCare = EFocusOfCare.Undefined;
 
             fDateOfBirth = DateTime.MinValue;
             fDateStart = DateTime.MinValue;

@@ -26,7 +26,7 @@ namespace ZalriNex
         private bool fUseErrorLog = false;
         private bool fShowErrorsOnlyWhenClassificationFails = false;
 
-        private bool fShowDesisionPath = false;
+        private bool fShowDecisionPath = false;
 
         private EFileFormat fFileFormat = EFileFormat.SnapNative_V3;
         private bool fHasHeaderLine = false;
@@ -76,8 +76,8 @@ namespace ZalriNex
 
         public bool ShowDecisionPath
         {
-            get { return fShowDesisionPath; }
-            set { fShowDesisionPath = value; }
+            get { return fShowDecisionPath; }
+            set { fShowDecisionPath = value; }
         }
 
         public string Error
@@ -220,7 +220,7 @@ namespace ZalriNex
 
             fSnap.FileFormat = fFileFormat;
 
-            fSnap.LogDecisionPath = fShowDesisionPath;
+            fSnap.LogDecisionPath = fShowDecisionPath;
 
             // The header line is copied unchanged to the output and is not classified.
             if (fHasHeaderLine)
@@ -270,7 +270,7 @@ namespace ZalriNex
 
                 if (!result)
                 {
-                    if (fUseErrorLog && fShowDesisionPath)
+                    if (fUseErrorLog && fShowDecisionPath)
                     {
                         writeToErrorStream(lLineNumber.ToString() + ", " + fSnap.DecisionPath + Environment.NewLine);
                     }

@@ -6,7 +6,7 @@ namespace ZalriNex
   {
     public int CaseType { get { return (int)fCaseType; } set { fCaseType = (ECaseType_V3)value; } }
 
-    public int MaintenanceType { get { return (int)fMaintenaceType; } set { fMaintenaceType = (EMaintenanceType)value; } }
+    public int MaintenanceType { get { return (int)fMaintenanceType; } set { fMaintenanceType = (EMaintenanceType)value; } }
 
     public int Flag_Medical { get { return fMedical; } set { fMedical = value; } }
 
@@ -21,7 +21,7 @@ namespace ZalriNex
     public int MaintenanceType_DSS { get { return fMaintenanceType_DSS; } set { fMaintenanceType_DSS = value; } }
 
     protected ECaseType_V3 fCaseType = ECaseType_V3.Undefined;
-    protected EMaintenanceType fMaintenaceType = EMaintenanceType.Undefined;
+    protected EMaintenanceType fMaintenanceType = EMaintenanceType.Undefined;
 
     /// <summary>
     /// -5 marks "not supplied" and -1 "invalid"; DeriveProviderFlags tells these two apart, so
@@ -35,8 +35,8 @@ namespace ZalriNex
     protected int fCaseType_DSS = -5;
     protected int fMaintenanceType_DSS = -5;
 
-    protected bool fFlag_SolePractioner = false;
-    protected bool fFlag_MultiDiscplinary = false;
+    protected bool fFlag_SolePractitioner = false;
+    protected bool fFlag_MultiDisciplinary = false;
 
     protected bool fFlag_MedicalOnly = false;
     protected bool fFlag_NursingOnly = false;
@@ -110,13 +110,13 @@ namespace ZalriNex
       fMedical = -5;
       fPhysicalTherapy = -5;
       fPsychosocialTherapy = -5;
-      fMaintenaceType = EMaintenanceType.Undefined;
+      fMaintenanceType = EMaintenanceType.Undefined;
 
       fMaintenanceType_DSS = -5;
       fCaseType_DSS = -5;
 
-      fFlag_SolePractioner = false;
-      fFlag_MultiDiscplinary = false;
+      fFlag_SolePractitioner = false;
+      fFlag_MultiDisciplinary = false;
 
       fFlag_MedicalOnly = false;
       fFlag_NursingOnly = false;
@@ -169,7 +169,7 @@ namespace ZalriNex
             }
           case ECaseType_V3.Rehabilitation:
             {
-              snapValue = Classify_Rehabiliation();
+              snapValue = Classify_Rehabilitation();
               break;
             }
           case ECaseType_V3.Psychogeriatric:
@@ -417,7 +417,7 @@ namespace ZalriNex
 							case EPhaseType.Stable:
 							{
                 appendDecisionPath(", PT: Stable");
-                if (fFlag_MultiDiscplinary)
+                if (fFlag_MultiDisciplinary)
 								{
                   appendDecisionPath(", Multidiscplinary");
 									group = 53;
@@ -478,7 +478,7 @@ namespace ZalriNex
                 if (!validateDataItem(fRUG_ADL, "RUG-ADL"))
                   return -1;
 
-                if (fFlag_MultiDiscplinary)
+                if (fFlag_MultiDisciplinary)
 								{
                   appendDecisionPath(", Multidiscplinary");
                   if (fRUG_ADL == 4)
@@ -538,7 +538,7 @@ namespace ZalriNex
 							case EPhaseType.Deteriorating:
 							{
                 appendDecisionPath(", PT: Deteriorating");
-                if (fFlag_MultiDiscplinary)
+                if (fFlag_MultiDisciplinary)
 								{
                   appendDecisionPath(", Multidiscplinary");
                   if (!validateDataItem(fPCPSS, "PCPSS"))
@@ -592,7 +592,7 @@ namespace ZalriNex
 							case EPhaseType.Terminal:
 							{
                 appendDecisionPath(", PT: Terminal");
-                if (fFlag_MultiDiscplinary)
+                if (fFlag_MultiDisciplinary)
 								{
                   appendDecisionPath(", Multidiscplinary");
 									group = 69;
@@ -614,7 +614,7 @@ namespace ZalriNex
 
       return group;
     }
-    private int Classify_Rehabiliation()
+    private int Classify_Rehabilitation()
     {
       int snapValue = -1;
 
@@ -1135,7 +1135,7 @@ namespace ZalriNex
 						{ // Same for outpatient or community 11.1-2 - Stroke, 16.2 - Developmental Disabilities & 1 or more of Med or PT or PST atts   - if one of N or Med or PT or PST then ...
               appendDecisionPath(", IC:Stroke,DevelopmentalDisabiliies");
 
-							if (!fFlag_MultiDiscplinary)
+							if (!fFlag_MultiDisciplinary)
 							{
                 appendDecisionPath(", NOT Multidisciplinary");
                 group = 60;
@@ -1161,7 +1161,7 @@ namespace ZalriNex
 						}
 						else
 						{ // One of the 132 remainder imparments - Same for outpatient or community - 1 or more of N or Med or PT or PST atts   - if 1 SNAPs - one of N or Med or PT or PST then ...
-							if (!fFlag_MultiDiscplinary)
+							if (!fFlag_MultiDisciplinary)
 							{
                 appendDecisionPath(", NOT Multidisciplinary");
                 group = 63;
@@ -1319,10 +1319,10 @@ namespace ZalriNex
         { // Ambulatory
           appendDecisionPath(", All Ambulatory");
 
-          if (!validateDataItem((int)fFocusofCare, "Focus of Care"))
+          if (!validateDataItem((int)fFocusOfCare, "Focus of Care"))
             return -1;
 
-          if (fFocusofCare == EFocusOfCare.Acute)
+          if (fFocusOfCare == EFocusOfCare.Acute)
           {
             appendDecisionPath(", FocusOfCare: Acute");
             group = 53;
@@ -1523,7 +1523,7 @@ namespace ZalriNex
 
             // Provider flags are validated only on this high motor path; the lower motor bands do
             // not need them.
-            if (!fFlag_MultiDiscplinary)
+            if (!fFlag_MultiDisciplinary)
             {
               appendDecisionPath(", NOT Multidisciplinary");
               group = 57;
@@ -1586,11 +1586,11 @@ namespace ZalriNex
       if (!fFlag_LongTerm)
       {
         appendDecisionPath(", NOT Long Term");
-        if (!validateDataItem((int)fMaintenaceType, "Maintenance Type"))
+        if (!validateDataItem((int)fMaintenanceType, "Maintenance Type"))
           return -1;
 
         // A maintenance type outside these four cases passes validation but leaves group -1.
-        switch (fMaintenaceType)
+        switch (fMaintenanceType)
         {
           case EMaintenanceType.Respite:
             {
@@ -1708,7 +1708,7 @@ namespace ZalriNex
           appendDecisionPath(", Assessment Only");
           // Multidisciplinary assessment only episodes are split by episode type; any type other
           // than same day, community or outpatient yields -1.
-          if (fFlag_MultiDiscplinary)
+          if (fFlag_MultiDisciplinary)
 					{
             appendDecisionPath(", Multidisciplinary");
             if (fEpisodeType == EEpisodeType.SameDay ||
@@ -1748,7 +1748,7 @@ namespace ZalriNex
 				else
 				{ // Assessment != 1, Case 18.2
           appendDecisionPath(", NOT Assessment Only");
-          if (fFlag_MultiDiscplinary)
+          if (fFlag_MultiDisciplinary)
 					{ // Multi Disciplinary EQ 1
             appendDecisionPath(", Multidisciplinary");
             if (!validateDataItem(fAge, "Age"))
@@ -1855,7 +1855,7 @@ namespace ZalriNex
     protected void DeriveDSSCodeSets_V3()
     {
       fCaseType = (ECaseType_V3)DeriveSNAPValue(fCaseType_DSS, fCSVM_CaseType_DSS, "Case Type (DSS)");
-      fMaintenaceType = (EMaintenanceType)DeriveSNAPValue(fMaintenanceType_DSS, fCSVM_MaintenanceType_DSS, "Maintenance Type (DSS)");
+      fMaintenanceType = (EMaintenanceType)DeriveSNAPValue(fMaintenanceType_DSS, fCSVM_MaintenanceType_DSS, "Maintenance Type (DSS)");
 
       // 7.3 Mapping to items scores
 			fHoNOS_ADL = fHoNOS_ADL_65;
@@ -1887,13 +1887,13 @@ namespace ZalriNex
         // reaches here just when each code is 0 or 1. Example: medical 1, nursing 1, others 0
         // gives 2, so the episode is multidisciplinary and no "Only" flag is set.
         int provCount = fMedical + fNursing + fPsychosocialTherapy + fPhysicalTherapy;
-        fFlag_SolePractioner = (provCount == 1);
-        fFlag_MultiDiscplinary = !fFlag_SolePractioner;
+        fFlag_SolePractitioner = (provCount == 1);
+        fFlag_MultiDisciplinary = !fFlag_SolePractitioner;
 
-        fFlag_NursingOnly = (fNursing == 1) && fFlag_SolePractioner;
-        fFlag_MedicalOnly = (fMedical == 1) && fFlag_SolePractioner;
-        fFlag_PsychosocialTherapyOnly = (fPsychosocialTherapy == 1) && fFlag_SolePractioner;
-        fFlag_PhysicalTherapyOnly = (fPhysicalTherapy == 1) && fFlag_SolePractioner;
+        fFlag_NursingOnly = (fNursing == 1) && fFlag_SolePractitioner;
+        fFlag_MedicalOnly = (fMedical == 1) && fFlag_SolePractitioner;
+        fFlag_PsychosocialTherapyOnly = (fPsychosocialTherapy == 1) && fFlag_SolePractitioner;
+        fFlag_PhysicalTherapyOnly = (fPhysicalTherapy == 1) && fFlag_SolePractitioner;
         // Unlike the other "Only" flags this one does not require a sole provider: physical
         // therapy and psychosocial therapy together, with no medical or nursing, still count as
         // therapies only.

@@ -836,8 +836,8 @@ namespace ZalriNex
             }
             else {
                 appendDecisionPath(", Flag_AssessmentOnly=false");
-                if (!validateDataItem((int)fFocusofCare, "Focus of Care")) return false;
-                if (fFocusofCare == EFocusOfCare.Acute) {
+                if (!validateDataItem((int)fFocusOfCare, "Focus of Care")) return false;
+                if (fFocusOfCare == EFocusOfCare.Acute) {
                     appendDecisionPath(", FocusOfCare:Acute");
                     fSnapClass_Suffix = "A1";
                     myTestResult = true;
