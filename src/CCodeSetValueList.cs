@@ -41,7 +41,7 @@ namespace ZalriNex
                 lCodeSetValue_CCodeSetValue = new CCodeSetValue();
                 lCodeSetValue_CCodeSetValue.Code = lCodeSetValue_CodeSetValue.CodeSet_Value;
                 lCodeSetValue_CCodeSetValue.Description = lCodeSetValue_CodeSetValue.Description;
-                // The cast throws if the stored SNAP value is null.
+                // The stored SNAP value is a double; the cast drops any fraction.
                 lCodeSetValue_CCodeSetValue.SNAPValue = (int)lCodeSetValue_CodeSetValue.SNAPValue;
                 lCodeSetValue_CCodeSetValue.Prepare();
 
